@@ -8,7 +8,6 @@ using Shabi;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Debug = UnityEngine.Debug;
 
 ///<summary>
 ///広告バナー Installするボタン付
@@ -188,8 +187,8 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 			String areaCode = banners [i].code;
 
 			List<ShabiGetAd.Ads> ads = new List<ShabiGetAd.Ads> ();
-			// Cleared before GetAd. It is set again either by a finished Download or by the
-			// empty-result branch below.
+			// Cleared before GetAd. It is set again by a finished or failed Download, or by the
+			// empty-result branch or the error callback below.
 			isShowAdFinished = false;
 			Debug.Log ("GetAd call k: " + i);
 			ShabiManager.Instance.GetAd (auid, puid, areaCode, (ShabiGetAd completeParams) => {
@@ -228,9 +227,9 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 				}
 
 			}, (string errorStr) => {
-				// Nothing sets isShowAdFinished here, so after an ad-service error the wait loop
-				// below never exits.
+				// An ad-service error ends this slot, so the next one goes on.
 				UnityEngine.Debug.Log("GetAd() was called. ErrorCallback errorStr:" + errorStr + "areaCode: " + banners [i].code + " mode:" + banners [i].mode + " k:" + i);
+				isShowAdFinished = true;
 			});
 
 			//広告が表示し終わるまで待つ
@@ -246,8 +245,7 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 
 	IEnumerator Download (string path, string url, Transform parent, Vector3 position, MODE mode) {
 		Debug.Log ("Download was called");
-		// Returning early on a download error or a missing texture leaves this false, which keeps
-		// _Show waiting.
+		// Cleared while downloading; the end of the download, shown or failed, sets it again.
 		isShowAdFinished = false;
 		WWW www = new WWW (path);
 		yield return www;
@@ -255,12 +253,14 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 		if (!String.IsNullOrEmpty(errorText))
 		{
 			Debug.LogError (TAG + "Show() Banner Error: " + errorText);
+			isShowAdFinished = true;
 			yield break;
 		}
 		Texture2D texture = www.texture;
 		if(texture == null)
 		{
 			Debug.LogError (TAG + "Show() Banner Error: No Texture");
+			isShowAdFinished = true;
 			yield break;
 		}
 

@@ -34,6 +34,7 @@ public class BgController : MonoBehaviour {
 	/// </summary>
 	public void StartAnimation () {
 		GameReference.SoundManager.PlayCountThree();
+		GameReference.InfoContainer.GetCountBase().CountDown();
 		//アニメーション開始
 		HOTween.To (firstBgList[0].transform, animTime, 
 			new TweenParms().Prop("localPosition", LAST_BG_POSITION)
@@ -44,6 +45,7 @@ public class BgController : MonoBehaviour {
 
 	public void ChangeSprite () {
 		GameReference.SoundManager.PlayCountTwo();
+		GameReference.InfoContainer.GetCountBase().CountDown();
 		Transform bgTransform = firstBgList[0].transform;
 		Transform bgcTransform = firstBgList[0].transform.FindChild("BackgroundChild");
 		SpriteRenderer sprR = firstBgList[0].GetComponent<SpriteRenderer>();
@@ -59,12 +61,14 @@ public class BgController : MonoBehaviour {
 
 		Delayed.Execute(() =>{
 			GameReference.SoundManager.PlayCountOne();
+			GameReference.InfoContainer.GetCountBase().CountDown();
 			sprR.sprite = bgGame3;
 			sprCR.sprite = bgGameFront3;
 		}, animTime);
 
 		Delayed.Execute(() => {
 			GameReference.SoundManager.PlayCountGo();
+			GameReference.InfoContainer.GetCountBase().CountDown();
 			sprR.sprite = bgGame4;
 			sprCR.sprite = bgGameFront4;
 			// bgList is assigned only here. ScrollSky, ScrollAnimation, TravelInSpace and
@@ -78,7 +82,7 @@ public class BgController : MonoBehaviour {
 	}
 
 	public void ScrollSky () {
-		if(GameReference.GameController.GetGameStatus() == GameController.GameStatus.GAME_OVER) return;
+		if(GameReference.GameController.GetGameStatus() == DataManager.GameStatus.GAMEOVER) return;
 			StartCoroutine("_ScrollSky");
 	}
 
@@ -130,7 +134,7 @@ public class BgController : MonoBehaviour {
 	}
 
 	public void ScrollAnimation () {
-		if(GameReference.GameController.GetGameStatus() == GameController.GameStatus.GAME_OVER) return;
+		if(GameReference.GameController.GetGameStatus() == DataManager.GameStatus.GAMEOVER) return;
 		StartCoroutine("_ScrollAnimation");
 	}
 

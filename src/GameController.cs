@@ -26,9 +26,9 @@ public class GameController : MonoBehaviour {
 
 	void Update() {
 		if ( Application.platform == RuntimePlatform.Android ) {
-			// Only on Android. GetKey is true on every frame the key is held, so GoHome can be
-			// requested several times.
-			if( Input.GetKey( KeyCode.Escape ) || Input.GetKey( KeyCode.Menu ) || Input.GetKey( KeyCode.Home ) ) {
+			// Only on Android. GetKeyDown is true on the press's first frame only, so one press goes
+			// home once.
+			if( Input.GetKeyDown( KeyCode.Escape ) || Input.GetKeyDown( KeyCode.Menu ) || Input.GetKeyDown( KeyCode.Home ) ) {
 				this.GoHome();
 			}
         }
@@ -117,7 +117,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Index of the current stage; at or above the last threshold this returns stages.Count.
+	/// Index of the current stage; at or above the last threshold this is the last stage's index.
 	/// </summary>
 	public int GetStageCountByScore(int score) {
 		for (int i=1;i<this.data.stages.Count;i++) {
@@ -125,7 +125,7 @@ public class GameController : MonoBehaviour {
 				return i - 1;
 			}
 		}
-		return this.data.stages.Count;
+		return this.data.stages.Count - 1;
 	}
 
 	public void StartStage () {

@@ -115,7 +115,7 @@ public class InfoController : MonoBehaviour {
 
 	public void CreateScore(int number){
 		// Score pop-ups are suppressed on the title screen and after game over.
-		if (GameReference.GameController.GetGameStatus() == DataManager.GameStatus.TITLE ||
+		if (GameReference.GameController.GetGameStatus() == DataManager.GameStatus.START ||
 		    GameReference.GameController.GetGameStatus() == DataManager.GameStatus.GAMEOVER) {
 			return;
 		}
@@ -136,7 +136,7 @@ public class InfoController : MonoBehaviour {
 	}
 	
 	public void RaiseScore(int number){
-		if (GameReference.GameController.GetGameStatus() == DataManager.GameStatus.TITLE ||
+		if (GameReference.GameController.GetGameStatus() == DataManager.GameStatus.START ||
 		    GameReference.GameController.GetGameStatus() == DataManager.GameStatus.GAMEOVER) {
 			return;
 		}

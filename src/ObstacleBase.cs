@@ -55,10 +55,11 @@ public class ObstacleBase : MonoBehaviour {
 		bx.size = new Vector2(screenWidth, bx.size.y);//画面幅によって障害物の大きさを調整
 
 		DataManager data = GameReference.DataManager;
-		// Physics comes from the current stage entry, so currentStageCount must be a valid index
-		// into stages.
-		gameObject.rigidbody2D.gravityScale = data.stages[data.currentStageCount].obsGravityScale;
-		rigidbody2D.mass = data.stages[data.currentStageCount].obsMass;
+		// Physics comes from the current stage entry; past the last stage, from the last one, as
+		// ObstacleContainer takes the last prefab.
+		DataManager.StageData stage = data.stages[System.Math.Min(data.currentStageCount, data.stages.Count - 1)];
+		gameObject.rigidbody2D.gravityScale = stage.obsGravityScale;
+		rigidbody2D.mass = stage.obsMass;
 		// Gravity grows by 0.1 each second, starting almost at once, so the obstacle falls faster
 		// over time.
 		InvokeRepeating("GainGravity", 0.0001f, 1f);

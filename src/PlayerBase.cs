@@ -45,7 +45,7 @@ public class PlayerBase : MonoBehaviour {
 		if (rigidbody2D.velocity.y >= 0) {
 			return;
 		}
-		if (GameReference.GameController.GetGameStatus () == DataManager.GameStatus.TITLE) {
+		if (GameReference.GameController.GetGameStatus () == DataManager.GameStatus.START) {
 			return;
 		}
 		if (GameReference.GameController.isPaused == true) {
@@ -58,7 +58,7 @@ public class PlayerBase : MonoBehaviour {
 
 	//スプライトの向きによって回転を変える
 	public void FaceToRight(){
-		if (GameReference.GameController.GetGameStatus () == DataManager.GameStatus.TITLE) {
+		if (GameReference.GameController.GetGameStatus () == DataManager.GameStatus.START) {
 			return;
 		}
 		// A negative x scale mirrors the sprite; 0.1 is the cat's base scale.
@@ -66,7 +66,7 @@ public class PlayerBase : MonoBehaviour {
 	}
 
 	public void FaceToLeft(){
-		if (GameReference.GameController.GetGameStatus () == DataManager.GameStatus.TITLE) {
+		if (GameReference.GameController.GetGameStatus () == DataManager.GameStatus.START) {
 			return;
 		}
 		transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);

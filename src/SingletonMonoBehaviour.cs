@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Instance is the one T of the loaded scenes, found once and kept; it is found again once the kept
+/// one is destroyed.
+/// </summary>
+public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
+
+	private static T instance;
+
+	public static T Instance {
+		get {
+			if (instance == null) {
+				instance = (T)FindObjectOfType(typeof(T));
+				if (instance == null) {
+					Debug.LogError(typeof(T) + " is nothing");
+				}
+			}
+			return instance;
+		}
+	}
+}
