@@ -74,20 +74,16 @@ namespace UnityEngine {
 		public Color color = Color.white;
 	}
 
+	// A sprite is named after its texture.
 	public class Sprite : Object {
-		public Texture2D texture { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
-			return new Sprite { texture = texture, name = texture == null ? "" : texture.name };
+			return new Sprite { name = texture == null ? "" : texture.name };
 		}
 	}
 
 	public class Texture2D : Object {
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
-		public int width { get; private set; }
-		public int height { get; private set; }
 		public void SetPixel(int x, int y, Color color) { }
 		public void Apply() { }
 	}

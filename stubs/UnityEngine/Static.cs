@@ -112,7 +112,7 @@ namespace UnityEngine {
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { progress = 1, isDone = true }; }
 	}
 
-	// Reads a local path or file:// address; a PNG gives a texture of its size.
+	// Reads a local path or file:// address; a PNG file gives a texture named after it.
 	public class WWW {
 		public string error { get; private set; }
 		public Texture2D texture { get; private set; }
@@ -122,14 +122,12 @@ namespace UnityEngine {
 			string path = url.StartsWith("file://") ? url.Substring(7) : url;
 			try {
 				byte[] data = File.ReadAllBytes(path);
-				if (data.Length > 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
-					texture = new Texture2D(Int(data, 16), Int(data, 20)) { name = Path.GetFileName(path) };
+				if (data.Length > 3 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
+					texture = new Texture2D(0, 0, TextureFormat.RGB24, false) { name = Path.GetFileName(path) };
 				}
 			} catch (Exception e) {
 				error = e.Message;
 			}
 		}
-
-		static int Int(byte[] data, int at) { return data[at] << 24 | data[at + 1] << 16 | data[at + 2] << 8 | data[at + 3]; }
 	}
 }
