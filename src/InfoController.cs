@@ -114,7 +114,7 @@ public class InfoController : MonoBehaviour {
 	}
 
 	public void CreateScore(int number){
-		// Score pop-ups are suppressed on the title screen and after game over.
+		// Score pop-ups are suppressed before the stage starts and after game over.
 		if (GameReference.GameController.GetGameStatus() == DataManager.GameStatus.START ||
 		    GameReference.GameController.GetGameStatus() == DataManager.GameStatus.GAMEOVER) {
 			return;
