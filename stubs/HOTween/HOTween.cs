@@ -35,12 +35,16 @@ namespace Holoville.HOTween {
 		internal TweenParms parms;
 		float elapsed;
 		object start;
+		FieldInfo field;
+		PropertyInfo property;
 
 		internal override bool Advance(float deltaTime) {
 			if (target is UnityEngine.Object o && !o) return true;
-			FieldInfo field = target.GetType().GetField(parms.property);
-			PropertyInfo property = target.GetType().GetProperty(parms.property);
-			if (start == null) start = field != null ? field.GetValue(target) : property.GetValue(target);
+			if (start == null) {
+				field = target.GetType().GetField(parms.property);
+				property = target.GetType().GetProperty(parms.property);
+				start = field != null ? field.GetValue(target) : property.GetValue(target);
+			}
 			elapsed += deltaTime;
 			float t = duration > 0 ? Math.Min(elapsed / duration, 1) : 1;
 			object value = Lerp(start, parms.end, t);
@@ -103,7 +107,7 @@ namespace Holoville.HOTween {
 					try {
 						done = tween.Advance(Time.deltaTime);
 					} catch (Exception e) {
-						UnityEngine.Debug.Log(e.GetType().Name + ": " + e.Message);
+						Host.Log(e);
 					}
 					if (done) running.Remove(tween);
 				}
