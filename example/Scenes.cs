@@ -17,8 +17,7 @@ public static class Scenes {
 	static void Home () {
 		Sound();
 		HomeSceneController home = Add<HomeSceneController>("HomeSceneController");
-		home.cat = Add<Animator>("Cat", home.transform, 0, 100, typeof(SpriteRenderer)).gameObject;
-		home.cat.GetComponent<SpriteRenderer>().sprite = Art("title_cat");
+		home.cat = Picture(Add<Animator>("Cat", home.transform, 0, 100, typeof(SpriteRenderer)).gameObject, "title_cat");
 		home.btn = Button("StartButton", home.transform, 0, -300);
 		home.btn.GetComponent<Button>().onClick.AddListener(home.StartGame);
 		Add<BannerManager>("BannerManager");
@@ -42,7 +41,7 @@ public static class Scenes {
 		Add<PlayerController>("_PlayerController", players.transform);
 		players.player = Host.Prefab("Player", typeof(PlayerBase), typeof(Rigidbody2D), typeof(BoxCollider2D));
 		players.player.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-		Add<Animator>("CatHead", players.player.transform, 0, 0, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = Art("cat_head");
+		Picture(Add<Animator>("CatHead", players.player.transform, 0, 0, typeof(SpriteRenderer)).gameObject, "cat_head");
 
 		BgContainer bg = Add<BgContainer>("GameBgContainer");
 		BgController bgController = Add<BgController>("_BgController", bg.transform);
