@@ -20,12 +20,12 @@ static public class Debug
 
     static public void LogError (object message)
     {
-        if (IsEnable()) UnityEngine.Debug.Log(message);
+        if (IsEnable()) UnityEngine.Debug.LogError(message);
     }
 
     static public void LogError (object message, UnityEngine.Object context)
     {
-        if (IsEnable()) UnityEngine.Debug.Log(message, context);
+        if (IsEnable()) UnityEngine.Debug.LogError(message, context);
     }
 
     /// <summary>

@@ -127,9 +127,8 @@ public class ObstacleBase : MonoBehaviour {
 		           .OnComplete(() => Destroy(this.gameObject)
 		           ));
 		//粉砕演出
-		Transform crackTransform = transform.FindChild("ObstacleImage/Crack(Clone)");
-		if (crackTransform != null)
-			Destroy(crackTransform.gameObject);//弾けた演出
+		foreach (CrackBase crackBase in crackList)
+			Destroy(crackBase.gameObject);//弾けた演出
 
 		GameReference.BgController.JetEffect();
 		GameReference.PlayerController.Jet();

@@ -95,6 +95,9 @@ namespace UnityEngine {
 
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
+		// An error line says so, as Unity's console marks it.
+		public static void LogError(object message) { Console.WriteLine("error " + message); }
+		public static void LogError(object message, Object context) { LogError(message); }
 		public static void Break() { Console.WriteLine("Debug.Break"); }
 	}
 
