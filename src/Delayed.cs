@@ -30,30 +30,30 @@ public class Delayed : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Runs function once after de seconds on the shared object's coroutine. WaitForSeconds uses
+    /// Runs function once after delayTime seconds on the shared object's coroutine. WaitForSeconds uses
     /// scaled time, so pausing through timeScale also holds the call.
     /// </summary>
-    public static void Execute(Action function,float de)
+    public static void Execute(Action function,float delayTime)
     {
         if (Instance == null)
         {
             Debug.LogError("Deleyed MonoObject Null!!");
             return;
         }
-        Instance.StartCoroutine(Instance.Exe(function,de));
+        Instance.StartCoroutine(Instance.Exe(function,delayTime));
     }
 
     /// <summary>
     /// Same as Execute, but passes arg to function when it runs.
     /// </summary>
-    public static void Execute<T>(Action<T> function,float de,T arg)
+    public static void Execute<T>(Action<T> function,float delayTime,T arg)
     {
         if (Instance == null)
         {
             Debug.LogError("Deleyed MonoObject Null!!");
             return;
         }
-        Instance.StartCoroutine(Instance.Exe<T>(function, de,arg ));
+        Instance.StartCoroutine(Instance.Exe<T>(function, delayTime,arg ));
     }
 
     private IEnumerator Exe(Action function, float delayTime)

@@ -126,7 +126,7 @@ public class InfoController : MonoBehaviour {
 		popScore.RaiseScore (number, 1);
 	}
 
-	public void RereaseScore(){
+	public void ReleaseScore(){
 		// Uses the most recent pop-up only; this fails if CreateScore has never run.
 		popScore.PlusAnimation(popScore.score);
 	}

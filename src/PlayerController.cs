@@ -51,7 +51,7 @@ public class PlayerController : MonoBehaviour {
 	private void FlickUp () {
 		Push(Vector3.up);
 		GameReference.InfoController.CreateScore(STRETCH_SCORE);
-		GameReference.InfoController.RereaseScore();
+		GameReference.InfoController.ReleaseScore();
 		GameReference.BgController.ScrollSky();
 	}
 
