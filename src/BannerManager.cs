@@ -56,16 +56,13 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 			{ "resourcesStorageMaxSize", "10" },
         };
 							
-		ShabiManager.GPShabiSeverMode severMode = mode;
-		bool isDebugShabiMode = isDebugMode; //本番ではfalse
-
-		ShabiManager.Instance.InitShabi(initParams, severMode, 
+		ShabiManager.Instance.InitShabi(initParams, mode, 
 		() => {
 			UnityEngine.Debug.Log("initShabi() was called. CompleteCallback ()");
 		},
 		(string errorStr) => {
 			UnityEngine.Debug.Log("initShabi() was called. ErrorCallback errorStr:" + errorStr);
-		}, isDebugShabiMode);
+		}, isDebugMode); //本番ではfalse
 	}
 
 	//広告表示
@@ -292,7 +289,7 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 		UnityAction action = () => {
 			Application.OpenURL(url);
 		};
-		GameObject imgObj = CreateButton (texture, width, height, position, action) as GameObject;
+		GameObject imgObj = CreateButton (texture, width, height, position, action);
 		imgObj.transform.SetParent (parentCanvas, isWorldPositionStays);
 	}
 
@@ -305,24 +302,24 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 		Texture2D tex = new Texture2D(600, 750, format, false);
 		tex.SetPixel(10,10,new Color(1.0f,1.0f,1.0f));
 		tex.Apply();
-		GameObject bnr = CreateImage(tex, 600, 750, new Vector3(0.5f, 0.5f, 0)) as GameObject;
+		GameObject bnr = CreateImage(tex, 600, 750, new Vector3(0.5f, 0.5f, 0));
 		bnr.name = "SplashBanner";
 		bnr.transform.SetParent (parentCanvas, isWorldPositionStays);
 
 		// 広告画像
-		GameObject imageObj = CreateImage(texture, SPLASH_WIDTH, SPLASH_HEIGHT, new Vector3(0.5f, 0.5f, 0)) as GameObject;
+		GameObject imageObj = CreateImage(texture, SPLASH_WIDTH, SPLASH_HEIGHT, new Vector3(0.5f, 0.5f, 0));
 		imageObj.name = "Image";
 		imageObj.transform.SetParent (bnr.transform);
 		// インストールボタン
 		GameObject ibtn = CreateButton(null, 480f, 80f, new Vector3(0f, -300f, 0f), () => {
 			Application.OpenURL(url);
 			bnr.SetActive(false);
-		}) as GameObject;
+		});
 		ibtn.name = "InstallButton";
 		var ioutline = ibtn.AddComponent<Outline>();
 		ioutline.effectDistance = new Vector2(2,-2);
 		ibtn.transform.SetParent (bnr.transform);
-		GameObject itext = CreateText ("インストールする", 42, Color.black, SPLASH_WIDTH, 200f, Vector3.zero) as GameObject;
+		GameObject itext = CreateText ("インストールする", 42, Color.black, SPLASH_WIDTH, 200f, Vector3.zero);
 		itext.name = "InstallText";
 		// Passing true keeps the world position, so localPosition is zeroed afterwards to centre
 		// the label on the button.
@@ -333,19 +330,19 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 		// 閉じるボタン
 		GameObject ebtn = CreateButton(null, 36f, 42f, new Vector3(225f, 300f, 0), () => {
 			bnr.SetActive(false);
-		}) as GameObject;
+		});
 		ebtn.name = "EraseButton";
 		var eoutline = ebtn.AddComponent<Outline>();
 		eoutline.effectDistance = new Vector2(2,-2);
 		ebtn.transform.SetParent (bnr.transform);
-		GameObject etext = CreateText ("X", 64, Color.black, 100f, 100f, Vector3.zero) as GameObject;
+		GameObject etext = CreateText ("X", 64, Color.black, 100f, 100f, Vector3.zero);
 		etext.name = "EraseText";
 		etext.transform.SetParent (ebtn.transform, true);
 		etext.transform.localPosition = Vector3.zero;
 	}
 
 	GameObject CreateButton (Texture2D texture, float width, float height, Vector3 position, UnityAction action) {
-		GameObject buttonObj = CreateImage (texture, width, height, position) as GameObject;
+		GameObject buttonObj = CreateImage (texture, width, height, position);
 		buttonObj.name = "BannerButton";
 		Button button = buttonObj.AddComponent<Button> ();
 		button.targetGraphic = buttonObj.GetComponent<Image> ();
@@ -355,11 +352,10 @@ public class BannerManager : SingletonMonoBehaviour<BannerManager> {
 
 	public GameObject CreateImage (Texture2D texture, float width, float height, Vector3 position) {
 		GameObject imageObj = new GameObject ("BannerImage", typeof(RectTransform));
-		Sprite sprite = new Sprite ();
 		// The sprite rect is taken from the texture's bottom-left corner at the target UI size, so
 		// the texture must be at least width x height. The install and close buttons pass a null
 		// texture.
-		sprite = Sprite.Create (texture, new Rect (0, 0, width, height), new Vector2 (0.5f, 0.5f), 100);
+		Sprite sprite = Sprite.Create (texture, new Rect (0, 0, width, height), new Vector2 (0.5f, 0.5f), 100);
 		Image img = imageObj.AddComponent<Image> ();
 		img.rectTransform.sizeDelta = new Vector2 (width, height);
 		img.rectTransform.anchoredPosition = Vector3.zero;

@@ -19,8 +19,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager> {
 	/// </summary>
 	void Awake()
 	{
-		DataManager otherManager = Instance;
-		if( this != otherManager ) {
+		if( this != Instance ) {
 			Destroy(this);
 			return;
 		}

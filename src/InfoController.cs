@@ -165,8 +165,7 @@ public class InfoController : MonoBehaviour {
 		}
 		string scoreText = string.Format ("{0:#,##0}m", score);
 		string text = scoreText + "のびた！のびねこのび記録" + newText + "！ #nobineco ";
-		string url = string.Empty;
-		url = "http://studio.example/";
+		string url = "http://studio.example/";
 		SocialConnector.ImageShare (text, url);
 	}
 }
