@@ -133,8 +133,8 @@ public class ObstacleBase : MonoBehaviour {
 		GameReference.BgController.JetEffect();
 		GameReference.PlayerController.Jet();
 
-		// A destroyed obstacle is worth 15000, which may in turn trigger CheckObstacleByScore.
-		GameReference.InfoController.RaiseScore(15000);
+		// A destroyed obstacle is worth OBS_SCORE, which may in turn trigger CheckObstacleByScore.
+		GameReference.InfoController.RaiseScore(DataManager.OBS_SCORE);
 		transform.FindChild("ObstacleImage").GetComponent<SpriteRenderer>().sprite = lastSprite;
 
 		GameReference.BgController.ScrollAnimation();
