@@ -6,15 +6,13 @@ using Holoville.HOTween;
 /// </summary>
 public class PopUpScore : ScoreBase {
 
-	private const float SCORE_Y = 460f;
-
 	protected override string Format (int number) {
 		return "+" + number;
 	}
 
 	public void PlusAnimation (int score) {
 		HOTween.To(transform, 0.5f, new TweenParms()
-			.Prop("position", new Vector3(transform.position.x, SCORE_Y, 0f))
+			.Prop("position", new Vector3(transform.position.x, GameReference.InfoContainer.scoreBase.transform.position.y, 0f))
 			.OnComplete(() => {
 				GameReference.InfoController.RaiseScore(score);
 				Destroy(gameObject);
